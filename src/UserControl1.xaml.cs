@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using System.IO;
+using System.Globalization;
 
 
 namespace _2D_render
@@ -55,7 +56,7 @@ namespace _2D_render
             double x1,  xco1max = -1.0E10;
             double y1,  yco1max = -1.0E10;
             // The refinement box starts at these sentinels and keeps them when the file has no
-            // refinement lines.
+            // refinement lines; the boxes then stay empty.
             double x1draw1 = -1.0E10;
             double y1draw1 = -1.0E10;
             double xco1min = 1.0E10;
@@ -72,8 +73,8 @@ namespace _2D_render
                 np = Convert.ToInt32(lines[ik].Split(' ')[1]);
                 for (int ip = 0; ip < np; ip++)
                 {
-                    x1 = Convert.ToDouble(lines[ik].Split(' ')[2 * ip + 2]);
-                    y1 = Convert.ToDouble(lines[ik].Split(' ')[2 * ip + 3]);
+                    x1 = Convert.ToDouble(lines[ik].Split(' ')[2 * ip + 2], CultureInfo.InvariantCulture);
+                    y1 = Convert.ToDouble(lines[ik].Split(' ')[2 * ip + 3], CultureInfo.InvariantCulture);
 
                     // Every tag other than DOMAIN counts as refinement, and all such lines share
                     // one bounding box.
@@ -122,20 +123,20 @@ namespace _2D_render
                 np = Convert.ToInt32(lines[ik].Split(' ')[1]);
                 for (int ip = 0; ip < np; ip++)
                 {
-                    x1 = (Convert.ToDouble(lines[ik].Split(' ')[2 * ip + 2]) - xco1min) * xyratio + plotwred;
+                    x1 = (Convert.ToDouble(lines[ik].Split(' ')[2 * ip + 2], CultureInfo.InvariantCulture) - xco1min) * xyratio + plotwred;
                     // Screen y grows downward, so the largest domain y maps to the top edge.
-                    y1 = ( yco1max- Convert.ToDouble(lines[ik].Split(' ')[2 * ip + 3]) )*xyratio + plothred;
+                    y1 = ( yco1max- Convert.ToDouble(lines[ik].Split(' ')[2 * ip + 3], CultureInfo.InvariantCulture) )*xyratio + plothred;
 
                     // The last vertex joins back to the first, which closes the polygon.
                     if (ip == (np - 1))
                     {
-                        x2next = (Convert.ToDouble(lines[ik].Split(' ')[2]) - xco1min) * xyratio + plotwred;
-                        y2next = (yco1max- Convert.ToDouble(lines[ik].Split(' ')[3])) * xyratio + plothred;
+                        x2next = (Convert.ToDouble(lines[ik].Split(' ')[2], CultureInfo.InvariantCulture) - xco1min) * xyratio + plotwred;
+                        y2next = (yco1max- Convert.ToDouble(lines[ik].Split(' ')[3], CultureInfo.InvariantCulture)) * xyratio + plothred;
                     }
                     else
                     {
-                        x2next = (Convert.ToDouble(lines[ik].Split(' ')[2 * ip + 4]) - xco1min) * xyratio + plotwred;
-                        y2next = (yco1max - Convert.ToDouble(lines[ik].Split(' ')[2 * ip + 5])) * xyratio + plothred;
+                        x2next = (Convert.ToDouble(lines[ik].Split(' ')[2 * ip + 4], CultureInfo.InvariantCulture) - xco1min) * xyratio + plotwred;
+                        y2next = (yco1max - Convert.ToDouble(lines[ik].Split(' ')[2 * ip + 5], CultureInfo.InvariantCulture)) * xyratio + plothred;
                     }
                         
 
@@ -200,7 +201,7 @@ namespace _2D_render
             }
             // When refinement lies strictly inside, the domain edges get the coarse size and the
             // refinement box gets the fine one.
-            if (x2draw2 > xco1min && x1draw1 < xco1max)
+            if (x2draw2 > xco1min && x1draw1 < xco1max && x2draw2 <= x1draw1)
             {
                 six1.Text = "5.0";
                 six2.Text = "1.5";
@@ -255,7 +256,7 @@ namespace _2D_render
                 yco3.Text = do_de(y1draw1);
                 yco4.Text = do_de(yco1max);
             }
-            if (y2draw2 > yco1min && y1draw1 < yco1max)
+            if (y2draw2 > yco1min && y1draw1 < yco1max && y2draw2 <= y1draw1)
             {
                 siy1.Text = "5.0";
                 siy2.Text = "1.0";
