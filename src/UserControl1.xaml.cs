@@ -57,10 +57,10 @@ namespace _2D_render
             double y1,  yco1max = -1.0E10;
             // The refinement box starts at these sentinels and keeps them when the file has no
             // refinement lines; the boxes then stay empty.
-            double x1draw1 = -1.0E10;
-            double y1draw1 = -1.0E10;
+            double xrefmax = -1.0E10;
+            double yrefmax = -1.0E10;
             double xco1min = 1.0E10;
-            double yco1min = 1.0E10, x2draw2=1.0E10,y2draw2=1.0E10;
+            double yco1min = 1.0E10, xrefmin=1.0E10,yrefmin=1.0E10;
 
             double y2next, x2next;
 
@@ -94,14 +94,14 @@ namespace _2D_render
                     else
                     {
 
-                        if (x1 > x1draw1)
-                            x1draw1 = x1;
-                        if (y1 > y1draw1)
-                            y1draw1 = y1;
-                        if (x1 < x2draw2)
-                            x2draw2 = x1;
-                        if (y1 < y2draw2)
-                            y2draw2 = y1;
+                        if (x1 > xrefmax)
+                            xrefmax = x1;
+                        if (y1 > yrefmax)
+                            yrefmax = y1;
+                        if (x1 < xrefmin)
+                            xrefmin = x1;
+                        if (y1 < yrefmin)
+                            yrefmin = y1;
                     }
                 }
             }
@@ -156,52 +156,52 @@ namespace _2D_render
             // Automatically filling the inital values in the mesh boundary box
             //checking if the refienment region is completely within the dimain
 
-            if(x2draw2 <= xco1min)
+            if(xrefmin <= xco1min)
             {
                 // When refinement reaches past the domain's left edge, the x range widens to it.
                 // The fine size 1.5 goes on the refinement side and the coarse size 5.0 toward the
                 // right edge.
-                xco1min = x2draw2;
+                xco1min = xrefmin;
                 six1.Text = "1.5";
                 six2.Text = "1.5";
                 six3.Text = "5.0";
                 six4.Text = "5.0";
 
                 xco1.Text = do_de(xco1min);
-                xco2.Text = do_de(x1draw1);
-                xco3.Text = do_de(( x1draw1 + xco1max)/2.0);
+                xco2.Text = do_de(xrefmax);
+                xco3.Text = do_de(( xrefmax + xco1max)/2.0);
                 xco4.Text = do_de(xco1max);
             }
-            if (x1draw1 >= xco1max)
+            if (xrefmax >= xco1max)
             {
-                xco1max = x1draw1;
+                xco1max = xrefmax;
                 six1.Text = "5.0";
                 six2.Text = "5.0";
                 six3.Text = "1.5";
                 six4.Text = "1.5";
 
                 xco1.Text = do_de(xco1min);
-                xco2.Text = do_de((x2draw2 + xco1min) / 2.0);
-                xco3.Text = do_de(x2draw2);
+                xco2.Text = do_de((xrefmin + xco1min) / 2.0);
+                xco3.Text = do_de(xrefmin);
                 xco4.Text = do_de(xco1max);
             }
-            if (x2draw2 <= xco1min && x1draw1 >= xco1max)
+            if (xrefmin <= xco1min && xrefmax >= xco1max)
             {
-                xco1min = x2draw2;
-                xco1max = x1draw1;
+                xco1min = xrefmin;
+                xco1max = xrefmax;
                 six1.Text = "1.5";
                 six2.Text = "1.5";
                 six3.Text = "1.5";
                 six4.Text = "1.5";
 
                 xco1.Text = do_de(xco1min);
-                xco2.Text = do_de(x2draw2);
-                xco3.Text = do_de(x1draw1);
+                xco2.Text = do_de(xrefmin);
+                xco3.Text = do_de(xrefmax);
                 xco4.Text = do_de(xco1max);
             }
             // When refinement lies strictly inside, the domain edges get the coarse size and the
             // refinement box gets the fine one.
-            if (x2draw2 > xco1min && x1draw1 < xco1max && x2draw2 <= x1draw1)
+            if (xrefmin > xco1min && xrefmax < xco1max && xrefmin <= xrefmax)
             {
                 six1.Text = "5.0";
                 six2.Text = "1.5";
@@ -209,54 +209,54 @@ namespace _2D_render
                 six4.Text = "5.0";
 
                 xco1.Text = do_de(xco1min);
-                xco2.Text = do_de(x2draw2);
-                xco3.Text = do_de(x1draw1);
+                xco2.Text = do_de(xrefmin);
+                xco3.Text = do_de(xrefmax);
                 xco4.Text = do_de(xco1max);
             }
 
             // The y rules mirror the x rules, with 1.0 as the fine size. yco1 is the lowest box in
             // the left column, which matches y pointing up.
-            if (y2draw2 <= yco1min)
+            if (yrefmin <= yco1min)
             {
-                yco1min = y2draw2;
+                yco1min = yrefmin;
                 siy1.Text = "1.0";
                 siy2.Text = "1.0";
                 siy3.Text = "5.0";
                 siy4.Text = "5.0";
 
                 yco1.Text = do_de(yco1min);
-                yco2.Text = do_de(y1draw1);
-                yco3.Text = do_de((y1draw1 + yco1max) / 2.0);
+                yco2.Text = do_de(yrefmax);
+                yco3.Text = do_de((yrefmax + yco1max) / 2.0);
                 yco4.Text = do_de(yco1max);
             }
-            if (y1draw1 >= yco1max)
+            if (yrefmax >= yco1max)
             {
-                yco1max = y1draw1;
+                yco1max = yrefmax;
                 siy1.Text = "5.0";
                 siy2.Text = "5.0";
                 siy3.Text = "1.0";
                 siy4.Text = "1.0";
 
                 yco1.Text = do_de(yco1min);
-                yco2.Text = do_de((y2draw2 + yco1min) / 2.0);
-                yco3.Text = do_de(y2draw2);
+                yco2.Text = do_de((yrefmin + yco1min) / 2.0);
+                yco3.Text = do_de(yrefmin);
                 yco4.Text = do_de(yco1max);
             }
-            if (y2draw2 <= yco1min && y1draw1 >= yco1max)
+            if (yrefmin <= yco1min && yrefmax >= yco1max)
             {
-                yco1min = y2draw2;
-                yco1max = y1draw1;
+                yco1min = yrefmin;
+                yco1max = yrefmax;
                 siy1.Text = "1.0";
                 siy2.Text = "1.0";
                 siy3.Text = "1.0";
                 siy4.Text = "1.0";
 
                 yco1.Text = do_de(yco1min);
-                yco2.Text = do_de(y2draw2);
-                yco3.Text = do_de(y1draw1);
+                yco2.Text = do_de(yrefmin);
+                yco3.Text = do_de(yrefmax);
                 yco4.Text = do_de(yco1max);
             }
-            if (y2draw2 > yco1min && y1draw1 < yco1max && y2draw2 <= y1draw1)
+            if (yrefmin > yco1min && yrefmax < yco1max && yrefmin <= yrefmax)
             {
                 siy1.Text = "5.0";
                 siy2.Text = "1.0";
@@ -264,8 +264,8 @@ namespace _2D_render
                 siy4.Text = "5.0";
 
                 yco1.Text = do_de(yco1min);
-                yco2.Text = do_de(y2draw2);
-                yco3.Text = do_de(y1draw1);
+                yco2.Text = do_de(yrefmin);
+                yco3.Text = do_de(yrefmax);
                 yco4.Text = do_de(yco1max);
             }
             
