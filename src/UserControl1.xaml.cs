@@ -53,14 +53,14 @@ namespace _2D_render
             // to MainGrid rather than MainDrawing, so every point is in grid coordinates.
             int plotwred = 150;
             int plothred = 33;
-            double x1,  xco1max = -1.0E10;
-            double y1,  yco1max = -1.0E10;
+            double x1,  xmax = -1.0E10;
+            double y1,  ymax = -1.0E10;
             // The refinement box starts at these sentinels and keeps them when the file has no
             // refinement lines; the boxes then stay empty.
             double xrefmax = -1.0E10;
             double yrefmax = -1.0E10;
-            double xco1min = 1.0E10;
-            double yco1min = 1.0E10, xrefmin=1.0E10,yrefmin=1.0E10;
+            double xmin = 1.0E10;
+            double ymin = 1.0E10, xrefmin=1.0E10,yrefmin=1.0E10;
 
             double y2next, x2next;
 
@@ -81,14 +81,14 @@ namespace _2D_render
                     if (lines[ik].Split(' ')[0] == "DOMAIN")
                     {
                         
-                        if (x1 > xco1max)
-                            xco1max = x1;
-                        if (y1 > yco1max)
-                            yco1max = y1;
-                        if (x1 < xco1min)
-                            xco1min = x1;
-                        if (y1 < yco1min)
-                            yco1min = y1;
+                        if (x1 > xmax)
+                            xmax = x1;
+                        if (y1 > ymax)
+                            ymax = y1;
+                        if (x1 < xmin)
+                            xmin = x1;
+                        if (y1 < ymin)
+                            ymin = y1;
 
                     }
                     else
@@ -108,14 +108,14 @@ namespace _2D_render
 
             // One scale for both axes keeps the shape undistorted, and 0.98 leaves a small border.
             // For a domain 100 wide and 50 high this is min(6.73, 10.72) * 0.98 = 6.5954.
-            xyratio = Math.Min(673.0 / (xco1max - xco1min), 536.0 / (yco1max - yco1min))*0.98;
+            xyratio = Math.Min(673.0 / (xmax - xmin), 536.0 / (ymax - ymin))*0.98;
 
             // The axis with spare room is centred. In that example x limits the scale, so plothred
             // grows by floor((536 - 50 * 6.73 * 0.98) / 2) = 103.
-            if (673.0 / (xco1max - xco1min) < 536.0 / (yco1max - yco1min))
-                plothred += Convert.ToInt32(Math.Floor((536.0 - (yco1max - yco1min) * 673.0 / (xco1max - xco1min) * 0.98) / 2.0));
+            if (673.0 / (xmax - xmin) < 536.0 / (ymax - ymin))
+                plothred += Convert.ToInt32(Math.Floor((536.0 - (ymax - ymin) * 673.0 / (xmax - xmin) * 0.98) / 2.0));
             else
-                plotwred += Convert.ToInt32(Math.Floor((673.0 - (xco1max - xco1min) * 536.0 / (yco1max - yco1min) * 0.98) / 2.0));
+                plotwred += Convert.ToInt32(Math.Floor((673.0 - (xmax - xmin) * 536.0 / (ymax - ymin) * 0.98) / 2.0));
 
             for (int ik = 0; ik < lines.Length; ik++)
             {
@@ -123,20 +123,20 @@ namespace _2D_render
                 np = Convert.ToInt32(lines[ik].Split(' ')[1]);
                 for (int ip = 0; ip < np; ip++)
                 {
-                    x1 = (Convert.ToDouble(lines[ik].Split(' ')[2 * ip + 2], CultureInfo.InvariantCulture) - xco1min) * xyratio + plotwred;
+                    x1 = (Convert.ToDouble(lines[ik].Split(' ')[2 * ip + 2], CultureInfo.InvariantCulture) - xmin) * xyratio + plotwred;
                     // Screen y grows downward, so the largest domain y maps to the top edge.
-                    y1 = ( yco1max- Convert.ToDouble(lines[ik].Split(' ')[2 * ip + 3], CultureInfo.InvariantCulture) )*xyratio + plothred;
+                    y1 = ( ymax- Convert.ToDouble(lines[ik].Split(' ')[2 * ip + 3], CultureInfo.InvariantCulture) )*xyratio + plothred;
 
                     // The last vertex joins back to the first, which closes the polygon.
                     if (ip == (np - 1))
                     {
-                        x2next = (Convert.ToDouble(lines[ik].Split(' ')[2], CultureInfo.InvariantCulture) - xco1min) * xyratio + plotwred;
-                        y2next = (yco1max- Convert.ToDouble(lines[ik].Split(' ')[3], CultureInfo.InvariantCulture)) * xyratio + plothred;
+                        x2next = (Convert.ToDouble(lines[ik].Split(' ')[2], CultureInfo.InvariantCulture) - xmin) * xyratio + plotwred;
+                        y2next = (ymax- Convert.ToDouble(lines[ik].Split(' ')[3], CultureInfo.InvariantCulture)) * xyratio + plothred;
                     }
                     else
                     {
-                        x2next = (Convert.ToDouble(lines[ik].Split(' ')[2 * ip + 4], CultureInfo.InvariantCulture) - xco1min) * xyratio + plotwred;
-                        y2next = (yco1max - Convert.ToDouble(lines[ik].Split(' ')[2 * ip + 5], CultureInfo.InvariantCulture)) * xyratio + plothred;
+                        x2next = (Convert.ToDouble(lines[ik].Split(' ')[2 * ip + 4], CultureInfo.InvariantCulture) - xmin) * xyratio + plotwred;
+                        y2next = (ymax - Convert.ToDouble(lines[ik].Split(' ')[2 * ip + 5], CultureInfo.InvariantCulture)) * xyratio + plothred;
                     }
                         
 
@@ -156,117 +156,117 @@ namespace _2D_render
             // Automatically filling the inital values in the mesh boundary box
             //checking if the refienment region is completely within the dimain
 
-            if(xrefmin <= xco1min)
+            if(xrefmin <= xmin)
             {
                 // When refinement reaches past the domain's left edge, the x range widens to it.
                 // The fine size 1.5 goes on the refinement side and the coarse size 5.0 toward the
                 // right edge.
-                xco1min = xrefmin;
+                xmin = xrefmin;
                 six1.Text = "1.5";
                 six2.Text = "1.5";
                 six3.Text = "5.0";
                 six4.Text = "5.0";
 
-                xco1.Text = do_de(xco1min);
+                xco1.Text = do_de(xmin);
                 xco2.Text = do_de(xrefmax);
-                xco3.Text = do_de(( xrefmax + xco1max)/2.0);
-                xco4.Text = do_de(xco1max);
+                xco3.Text = do_de(( xrefmax + xmax)/2.0);
+                xco4.Text = do_de(xmax);
             }
-            if (xrefmax >= xco1max)
+            if (xrefmax >= xmax)
             {
-                xco1max = xrefmax;
+                xmax = xrefmax;
                 six1.Text = "5.0";
                 six2.Text = "5.0";
                 six3.Text = "1.5";
                 six4.Text = "1.5";
 
-                xco1.Text = do_de(xco1min);
-                xco2.Text = do_de((xrefmin + xco1min) / 2.0);
+                xco1.Text = do_de(xmin);
+                xco2.Text = do_de((xrefmin + xmin) / 2.0);
                 xco3.Text = do_de(xrefmin);
-                xco4.Text = do_de(xco1max);
+                xco4.Text = do_de(xmax);
             }
-            if (xrefmin <= xco1min && xrefmax >= xco1max)
+            if (xrefmin <= xmin && xrefmax >= xmax)
             {
-                xco1min = xrefmin;
-                xco1max = xrefmax;
+                xmin = xrefmin;
+                xmax = xrefmax;
                 six1.Text = "1.5";
                 six2.Text = "1.5";
                 six3.Text = "1.5";
                 six4.Text = "1.5";
 
-                xco1.Text = do_de(xco1min);
+                xco1.Text = do_de(xmin);
                 xco2.Text = do_de(xrefmin);
                 xco3.Text = do_de(xrefmax);
-                xco4.Text = do_de(xco1max);
+                xco4.Text = do_de(xmax);
             }
             // When refinement lies strictly inside, the domain edges get the coarse size and the
             // refinement box gets the fine one.
-            if (xrefmin > xco1min && xrefmax < xco1max && xrefmin <= xrefmax)
+            if (xrefmin > xmin && xrefmax < xmax && xrefmin <= xrefmax)
             {
                 six1.Text = "5.0";
                 six2.Text = "1.5";
                 six3.Text = "1.5";
                 six4.Text = "5.0";
 
-                xco1.Text = do_de(xco1min);
+                xco1.Text = do_de(xmin);
                 xco2.Text = do_de(xrefmin);
                 xco3.Text = do_de(xrefmax);
-                xco4.Text = do_de(xco1max);
+                xco4.Text = do_de(xmax);
             }
 
             // The y rules mirror the x rules, with 1.0 as the fine size. yco1 is the lowest box in
             // the left column, which matches y pointing up.
-            if (yrefmin <= yco1min)
+            if (yrefmin <= ymin)
             {
-                yco1min = yrefmin;
+                ymin = yrefmin;
                 siy1.Text = "1.0";
                 siy2.Text = "1.0";
                 siy3.Text = "5.0";
                 siy4.Text = "5.0";
 
-                yco1.Text = do_de(yco1min);
+                yco1.Text = do_de(ymin);
                 yco2.Text = do_de(yrefmax);
-                yco3.Text = do_de((yrefmax + yco1max) / 2.0);
-                yco4.Text = do_de(yco1max);
+                yco3.Text = do_de((yrefmax + ymax) / 2.0);
+                yco4.Text = do_de(ymax);
             }
-            if (yrefmax >= yco1max)
+            if (yrefmax >= ymax)
             {
-                yco1max = yrefmax;
+                ymax = yrefmax;
                 siy1.Text = "5.0";
                 siy2.Text = "5.0";
                 siy3.Text = "1.0";
                 siy4.Text = "1.0";
 
-                yco1.Text = do_de(yco1min);
-                yco2.Text = do_de((yrefmin + yco1min) / 2.0);
+                yco1.Text = do_de(ymin);
+                yco2.Text = do_de((yrefmin + ymin) / 2.0);
                 yco3.Text = do_de(yrefmin);
-                yco4.Text = do_de(yco1max);
+                yco4.Text = do_de(ymax);
             }
-            if (yrefmin <= yco1min && yrefmax >= yco1max)
+            if (yrefmin <= ymin && yrefmax >= ymax)
             {
-                yco1min = yrefmin;
-                yco1max = yrefmax;
+                ymin = yrefmin;
+                ymax = yrefmax;
                 siy1.Text = "1.0";
                 siy2.Text = "1.0";
                 siy3.Text = "1.0";
                 siy4.Text = "1.0";
 
-                yco1.Text = do_de(yco1min);
+                yco1.Text = do_de(ymin);
                 yco2.Text = do_de(yrefmin);
                 yco3.Text = do_de(yrefmax);
-                yco4.Text = do_de(yco1max);
+                yco4.Text = do_de(ymax);
             }
-            if (yrefmin > yco1min && yrefmax < yco1max && yrefmin <= yrefmax)
+            if (yrefmin > ymin && yrefmax < ymax && yrefmin <= yrefmax)
             {
                 siy1.Text = "5.0";
                 siy2.Text = "1.0";
                 siy3.Text = "1.0";
                 siy4.Text = "5.0";
 
-                yco1.Text = do_de(yco1min);
+                yco1.Text = do_de(ymin);
                 yco2.Text = do_de(yrefmin);
                 yco3.Text = do_de(yrefmax);
-                yco4.Text = do_de(yco1max);
+                yco4.Text = do_de(ymax);
             }
             
         }
