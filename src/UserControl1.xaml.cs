@@ -45,14 +45,14 @@ namespace _2D_render
         private void Load_Shape(string pol_fi)
         {
             
-            double xyratio;
+            double scale;
 
             string[] lines = System.IO.File.ReadAllLines(pol_fi);
             int np;
             // These offsets equal black_back's left and top margins, because Draw_Line adds lines
             // to MainGrid rather than MainDrawing, so every point is in grid coordinates.
-            int plotwred = 150;
-            int plothred = 33;
+            int plotleft = 150;
+            int plottop = 33;
             double x1,  xmax = -1.0E10;
             double y1,  ymax = -1.0E10;
             // The refinement box starts at these sentinels and keeps them when the file has no
@@ -108,14 +108,14 @@ namespace _2D_render
 
             // One scale for both axes keeps the shape undistorted, and 0.98 leaves a small border.
             // For a domain 100 wide and 50 high this is min(6.73, 10.72) * 0.98 = 6.5954.
-            xyratio = Math.Min(673.0 / (xmax - xmin), 536.0 / (ymax - ymin))*0.98;
+            scale = Math.Min(673.0 / (xmax - xmin), 536.0 / (ymax - ymin))*0.98;
 
-            // The axis with spare room is centred. In that example x limits the scale, so plothred
+            // The axis with spare room is centred. In that example x limits the scale, so plottop
             // grows by floor((536 - 50 * 6.73 * 0.98) / 2) = 103.
             if (673.0 / (xmax - xmin) < 536.0 / (ymax - ymin))
-                plothred += Convert.ToInt32(Math.Floor((536.0 - (ymax - ymin) * 673.0 / (xmax - xmin) * 0.98) / 2.0));
+                plottop += Convert.ToInt32(Math.Floor((536.0 - (ymax - ymin) * 673.0 / (xmax - xmin) * 0.98) / 2.0));
             else
-                plotwred += Convert.ToInt32(Math.Floor((673.0 - (xmax - xmin) * 536.0 / (ymax - ymin) * 0.98) / 2.0));
+                plotleft += Convert.ToInt32(Math.Floor((673.0 - (xmax - xmin) * 536.0 / (ymax - ymin) * 0.98) / 2.0));
 
             for (int ik = 0; ik < lines.Length; ik++)
             {
@@ -123,20 +123,20 @@ namespace _2D_render
                 np = Convert.ToInt32(lines[ik].Split(' ')[1]);
                 for (int ip = 0; ip < np; ip++)
                 {
-                    x1 = (Convert.ToDouble(lines[ik].Split(' ')[2 * ip + 2], CultureInfo.InvariantCulture) - xmin) * xyratio + plotwred;
+                    x1 = (Convert.ToDouble(lines[ik].Split(' ')[2 * ip + 2], CultureInfo.InvariantCulture) - xmin) * scale + plotleft;
                     // Screen y grows downward, so the largest domain y maps to the top edge.
-                    y1 = ( ymax- Convert.ToDouble(lines[ik].Split(' ')[2 * ip + 3], CultureInfo.InvariantCulture) )*xyratio + plothred;
+                    y1 = ( ymax- Convert.ToDouble(lines[ik].Split(' ')[2 * ip + 3], CultureInfo.InvariantCulture) )*scale + plottop;
 
                     // The last vertex joins back to the first, which closes the polygon.
                     if (ip == (np - 1))
                     {
-                        x2next = (Convert.ToDouble(lines[ik].Split(' ')[2], CultureInfo.InvariantCulture) - xmin) * xyratio + plotwred;
-                        y2next = (ymax- Convert.ToDouble(lines[ik].Split(' ')[3], CultureInfo.InvariantCulture)) * xyratio + plothred;
+                        x2next = (Convert.ToDouble(lines[ik].Split(' ')[2], CultureInfo.InvariantCulture) - xmin) * scale + plotleft;
+                        y2next = (ymax- Convert.ToDouble(lines[ik].Split(' ')[3], CultureInfo.InvariantCulture)) * scale + plottop;
                     }
                     else
                     {
-                        x2next = (Convert.ToDouble(lines[ik].Split(' ')[2 * ip + 4], CultureInfo.InvariantCulture) - xmin) * xyratio + plotwred;
-                        y2next = (ymax - Convert.ToDouble(lines[ik].Split(' ')[2 * ip + 5], CultureInfo.InvariantCulture)) * xyratio + plothred;
+                        x2next = (Convert.ToDouble(lines[ik].Split(' ')[2 * ip + 4], CultureInfo.InvariantCulture) - xmin) * scale + plotleft;
+                        y2next = (ymax - Convert.ToDouble(lines[ik].Split(' ')[2 * ip + 5], CultureInfo.InvariantCulture)) * scale + plottop;
                     }
                         
 
