@@ -329,8 +329,7 @@ namespace _2D_render
 
             if (all_filled)
             {
-                var msg = new MyControlEventArgs(all_cor);
-                send_string?.Invoke(this, msg);
+                send_string?.Invoke(this, new MyControlEventArgs(all_cor));
             }
 
          }
